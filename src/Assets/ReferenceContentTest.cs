@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ReferenceContentTest : MonoBehaviour {
+
+    public Content contentref;
+
+    private void Start()
+    {
+    }
+}

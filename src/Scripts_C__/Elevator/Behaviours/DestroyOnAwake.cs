@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Elevator.Behaviours
+{
+	public class DestroyOnAwake : MonoBehaviour
+	{
+		private void Awake() {
+			DestroyImmediate(gameObject);
+			Debug.Log("Destroyed");
+		}
+	}
+}

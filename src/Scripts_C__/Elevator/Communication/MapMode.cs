@@ -1,0 +1,6 @@
+public enum MapMode {
+	None,
+	MinimapFirst,
+	Splitscreen,
+	SplitscreenHidePlayer
+}
