@@ -777,6 +777,7 @@ public class Controller : MonoBehaviour
                 }
 
                 case ChallengeType.AlloMap:
+                {
                     var rooms = CollectAlloRooms();
 
                     var roundSize = round.param;
@@ -959,6 +960,7 @@ public class Controller : MonoBehaviour
                     };
 
                     break;
+                }
 
                 case ChallengeType.EgoNavigation:
                     int NrofDeadEndsVisit = 0;

@@ -5,18 +5,6 @@ using Common.Json;
 using UnityEngine;
 using UnityEngine.Networking;
 
-public interface IDataService : IService {
-	Analytics analytics { get; }
-
-	void RestoreSession(Action<bool,string> onResult);
-	void Logout();
-
-	void Login(string email, string password, Action<bool, string> onComplete);
-	void Progress(string usercode, int[] progress, Action onComplete);
-	void LogResult(ResultLog result, Action onComplete);
-	void LogStartCount(int challengeIndex);
-}
-
 public class DataService : MonoBehaviour, IDataService {
 	
 	public string urlFormat = "https://service.example/api/{0}.json";

@@ -481,6 +481,12 @@ public partial class AppUI : MonoBehaviour {
                 LevelButtons[levelCounter].GetComponent<Image>().sprite = LevelOpen;
             }
 
+            int level = levelCounter;
+            new UIAdapter { transform = LevelButtons[levelCounter].transform as RectTransform }.onClick(() => {
+                LvlDifficultySelection = level;
+                Show(UIPage.TaskInstructionsMenu);
+            });
+
             // Locked buttons
             if (levelCounter > parseProgressblock) {
                 LevelButtons[levelCounter].interactable = false;
@@ -496,6 +502,10 @@ public partial class AppUI : MonoBehaviour {
         // GoBack Button
         ui["TaskInstructionsMenu/Instruction_MainPanel/MenuPanelTitle/BackButton"].onClick(() => {
             Show(UIPage.Training_Difficulty);
+        });
+        ui["TaskInstructionsMenu/Instruction_MainPanel/StartButton"].onClick(() => {
+            App.model.currentSession = new Session();
+            App.controller.Navigate(System.Array.Find(App.model.content.challenges, c => c.name == parseCurrentChallenge), LvlDifficultySelection, 0);
         });
 
         ui["TaskInstructionsMenu"].show(true);

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class DistCalc : MonoBehaviour
+{
+    public static float DistanceTravelled;
+    public static bool StartDistCalc;
+
+    private Vector3 lastPosition;
+
+    void Start()
+    {
+        DistanceTravelled = 0;
+        StartDistCalc = true;
+        lastPosition = transform.position;
+    }
+
+    void Update()
+    {
+        if (StartDistCalc)
+        {
+            DistanceTravelled += Vector3.Distance(transform.position, lastPosition);
+        }
+        lastPosition = transform.position;
+    }
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Common.Json;
+using UnityEngine;
+using Xunit;
+
+public class JsonTests
+{
+	[Fact]
+	public void DeserializeReadsObjectsArraysNumbersAndEscapes()
+	{
+		var json = (Dictionary<string, object>)JSON.Deserialize("{\"a\": 12, \"b\": [1, -2, 3.5], \"c\": \"x\\\"y\\n\\u0041\", \"d\": null, \"e\": true}");
+		Assert.Equal(12UL, json["a"]);
+		Assert.Equal(new object[] { 1UL, -2L, 3.5f }, (object[])json["b"]);
+		Assert.Equal("x\"y\nA", json["c"]);
+		Assert.Null(json["d"]);
+		Assert.Equal(true, json["e"]);
+	}
+
+	[Fact]
+	public void MapFollowsTypeEnumsAndArrays()
+	{
+		var challenge = JSON.Map<Challenge>(JSON.Deserialize(
+			"{\"$type\": \"Challenge\", \"name\": \"Navigation\", \"type\": \"EgoNavigation\", \"trainingVariants\": [\"EgoCentric\", \"NoLandMark\"], \"maps\": [{\"sceneNames\": [\"LL\", \"RR\"], \"minimapCameraSize\": 4}]}"));
+		Assert.Equal("Navigation", challenge.name);
+		Assert.Equal(ChallengeType.EgoNavigation, challenge.type);
+		Assert.Equal(new[] { TrainingVariant.EgoCentric, TrainingVariant.NoLandMark }, challenge.trainingVariants);
+		Assert.Equal(new[] { "LL", "RR" }, challenge.maps[0].sceneNames);
+		Assert.Equal(4f, challenge.maps[0].minimapCameraSize);
+	}
+
+	[Fact]
+	public void SerializeMapsBackToTheSameValues()
+	{
+		var round = new ChallengeRound { mapSetIndex = 2, param = 5, mapMode = MapMode.SplitscreenHidePlayer };
+		var text = JSON.Serialize(round);
+		Assert.Contains("\"$type\" : \"ChallengeRound\"", text);
+		var back = JSON.Map<ChallengeRound>(JSON.Deserialize(text));
+		Assert.Equal((2, 5, MapMode.SplitscreenHidePlayer), (back.mapSetIndex, back.param, back.mapMode));
+	}
+
+	[Fact]
+	public void SerializeCSharpWritesAnInitializer()
+	{
+		var block = new ChallengeBlock { rounds = new[] { new ChallengeRound { mapSetIndex = 1, param = 3, mapMode = MapMode.Splitscreen } } };
+		Assert.Equal("new ChallengeBlock {rounds = new ChallengeRound[] {new ChallengeRound {mapSetIndex = 1,param = 3,mapMode = MapMode.Splitscreen}}}",
+			JSON.SerializeCSharp(block, "", "", 0));
+	}
+
+	[Fact]
+	public void MalformedJsonIsAParseError()
+	{
+		Assert.Contains("expected key in object", Assert.ThrowsAny<Exception>(() => JSON.Deserialize("{\"a\" 1}")).Message);
+	}
+}
+
+public class RandomizingTests
+{
+	[Fact]
+	public void PickRandomGivesDistinctIndicesOfTheRightCount()
+	{
+		var indices = Randomizing.PickRandomIndices(5, 8);
+		Assert.Equal(5, indices.Length);
+		Assert.Equal(5, indices.Distinct().Count());
+		Assert.All(indices, i => Assert.InRange(i, 0, 7));
+
+		var picked = new[] { "a", "b", "c", "d" }.PickRandom(4);
+		Assert.Equal(new[] { "a", "b", "c", "d" }, picked.OrderBy(s => s));
+	}
+
+	[Fact]
+	public void PickIndicesTakesTheSelectionInOrder()
+	{
+		Assert.Equal(new[] { "c", "a" }, new[] { "a", "b", "c" }.PickIndices(new[] { 2, 0 }));
+	}
+}
+
+public class GenerateContentTests
+{
+	[Fact]
+	public void DistalBlocksHaveARoundPerMapWithTheirParam()
+	{
+		var distal = GenerateContent.DefaultContent().challenges.Single(c => c.type == ChallengeType.AlloOrientationDistal);
+		Assert.Equal(new[] { 0, 1, 2 }, distal.blocks[0].rounds.Select(r => r.mapSetIndex));
+		Assert.All(distal.blocks[0].rounds, r => Assert.Equal(4, r.param));
+		Assert.All(distal.blocks[8].rounds, r => Assert.Equal(1, r.param));
+	}
+
+	[Fact]
+	public void EveryRoundPlaysAMapOfItsChallenge()
+	{
+		var content = GenerateContent.DefaultContent();
+		Assert.Equal(6, content.challenges.Select(c => c.type).Distinct().Count());
+		foreach (var challenge in content.challenges)
+			foreach (var block in challenge.blocks)
+				Assert.All(block.rounds, r => Assert.InRange(r.mapSetIndex, 0, challenge.maps.Length - 1));
+		// Landmarks plays the scramble at the same index as the demonstrated map
+		var landmarks = content.challenges.Single(c => c.type == ChallengeType.EgoNavigationLandmarks);
+		Assert.Equal(landmarks.maps.Select(m => m.sceneNames.Length), landmarks.scrambles.Select(s => s.scramblesceneNames.Length));
+	}
+}
+
+public class RecordTests
+{
+	[Fact]
+	public void BlockProgressIsReadBackAtTheNextStart()
+	{
+		var folder = TestScene.NewDataFolder();
+		DirectoryHandler.UpDateBP("1,2,0,0,3,0");
+		DirectoryHandler.BPelement1 = DirectoryHandler.BPelement5 = 0;
+		TestScene.Load(() => new GameObject("DirectoryHandler", typeof(DirectoryHandler)));
+		Assert.Equal(new[] { 1, 2, 0, 0, 3, 0 }, new[] { DirectoryHandler.BPelement1, DirectoryHandler.BPelement2, DirectoryHandler.BPelement3,
+			DirectoryHandler.BPelement4, DirectoryHandler.BPelement5, DirectoryHandler.BPelement6 });
+		Assert.Equal("1,2,0,0,3,0", File.ReadAllText(Path.Combine(folder, "Output", "BlockProgress.txt")));
+	}
+
+	[Fact]
+	public void ResultsFileGetsItsHeaderOnce()
+	{
+		var folder = TestScene.NewDataFolder();
+		DirectoryHandler.WriteLogData("EgoNavigation,0,0,0,12.5,2,2,x");
+		DirectoryHandler.WriteLogData("EgoNavigation,0,0,1,10,1,2,y");
+		Assert.Equal(new[] { ResultLog.GetCsvHeader(), "EgoNavigation,0,0,0,12.5,2,2,x", "EgoNavigation,0,0,1,10,1,2,y" },
+			File.ReadAllLines(Path.Combine(folder, "Output", "Results.csv")));
+	}
+
+	[Fact]
+	public void AnalyticsCountsStartsAndPlayTimePerChallengeAndKeepsThem()
+	{
+		var folder = TestScene.NewDataFolder();
+		var analytics = new GameObject("Service").AddComponent<Analytics>();
+		analytics.SaveChallengeStartCount(2);
+		analytics.SaveChallengeStartCount(2);
+		analytics.SaveChallengePlayTime(2, 1.5f);
+		analytics.SaveChallengePlayTime(2, 2f);
+		analytics.SaveChallengeStartCount(4);
+
+		Application.dataPath = folder; // PlayerPrefs read back from the folder
+		var landmarks = analytics.GetChallengeAnalytics(2);
+		Assert.Equal((AnalyticsType.Challenge, (ChallengeType?)ChallengeType.EgoNavigationLandmarks, 2, 3.5f),
+			(landmarks.AnalyticsType, landmarks.ChallengeType, landmarks.StartCount, landmarks.PlayTime));
+		Assert.Equal((1, 0f), (analytics.GetChallengeAnalytics(4).StartCount, analytics.GetChallengeAnalytics(4).PlayTime));
+	}
+}
