@@ -44,6 +44,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return Engine.ActiveObjects().SelectMany(go => go.components).OfType<T>().ToArray();
+		}
+
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			var go = original as GameObject ?? (original as Component).gameObject;
