@@ -205,10 +205,10 @@ namespace Host
 		static string Screen()
 		{
 			var sb = new StringBuilder();
-			foreach (var text in Canvas.GetComponentsInChildren<Text>())
+			foreach (var text in UnityEngine.Object.FindObjectsOfType<Canvas>().SelectMany(c => c.GetComponentsInChildren<Text>()))
 			{
 				var button = text.transform.parent == null ? null : text.transform.parent.GetComponent<Button>();
-				sb.AppendFormat("{0}: {1}{2}", PathOf(text.transform).Substring("Canvas/".Length), text.text.Replace("\n", " | "),
+				sb.AppendFormat("{0}: {1}{2}", PathOf(text.transform).Replace("Canvas/", ""), text.text.Replace("\n", " | "),
 					button != null && !button.interactable ? " (locked)" : "").AppendLine();
 			}
 			foreach (var field in Canvas.GetComponentsInChildren<InputField>())

@@ -79,7 +79,7 @@ public class MenuTests
 		game.Execute("wait 0.2");
 		Assert.Equal(2, App.model.currentSession.blockIndex);
 		Assert.Contains("Navigate AlloOrientationConfiguration block 2 round 0", game.Log);
-		Assert.Contains("Scene 'Landmark_Corsi' couldn't be loaded because it has not been added to the build settings", game.Log);
+		Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Landmark_Corsi").isLoaded);
 	}
 
 	[Fact]

@@ -41,6 +41,7 @@ public partial class AppUI : MonoBehaviour {
             // Update game HUD
             ui["GameHUD/CoinsLabel"].text.text = string.Format("{0}/{1}", App.model.currentSession.inventoryCoins, App.controller.MaxCoins);
             ui["GameHUD/MiniInstructions/CorsiTxt"].text.text = string.Format("Loop naar de {0}e locatie en druk op spatie", Controller.CurrentOrder + 1);
+            ui["GameHUD/DistanceBar"].image.fillAmount = Controller.PercentageOfPath;
         }
     }
 
