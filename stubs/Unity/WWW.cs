@@ -40,6 +40,9 @@ namespace UnityEngine
 			catch (Exception e) { return Tuple.Create((string)null, e.Message); }
 		}
 
+		// the frame loop waits for a request that a coroutine yields, so that runs repeat
+		internal void Complete() { ((IAsyncResult)request).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(35)); }
+
 		public string url { get; private set; }
 		public bool isDone { get { return request.IsCompleted; } }
 		public string text { get { return isDone ? request.Result.Item1 : null; } }

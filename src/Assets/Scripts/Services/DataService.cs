@@ -28,6 +28,7 @@ public class DataService : MonoBehaviour, IDataService {
 					email = result.email,
 					token = token,
 					blockProgress = unpack(result.progress),
+					trainingVariants = new TrainingVariant[] { (TrainingVariant)result.perspective },
 				};
 				App.model.currentUser = usr;
 				onResult(true,"");
@@ -52,6 +53,7 @@ public class DataService : MonoBehaviour, IDataService {
 				email = email,
 				token = data.token,
 				blockProgress = unpack(data.progress),
+				trainingVariants = new TrainingVariant[] { (TrainingVariant)data.perspective },
 			};
 			App.model.currentUser = usr;
 			PlayerPrefs.SetString("token", data.token);
@@ -184,7 +186,7 @@ public class DataService : MonoBehaviour, IDataService {
 		return result;
 	}
 	public void LogStartCount(int challengeIndex) {
-		throw new NotSupportedException();
+		analytics.SaveChallengeStartCount(challengeIndex);
 	}
 }
 
