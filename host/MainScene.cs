@@ -77,6 +77,7 @@ namespace Host
 
 			Text(canvas, "StartMenu/AppVersion");
 			Button(canvas, "StartMenu/Button_Logout", "Uitloggen");
+			At(canvas, "StartMenu/ParticipantName", typeof(InputField), typeof(GetPPname));
 			At(canvas, "TrainingSelect/TrainingButtons");
 			Button(canvas, "Training_Difficulty/Training_DifficultyPanel/MenuPanelTitle/BackButton", "Terug");
 			var levelButtons = new Button[9];
@@ -173,6 +174,7 @@ namespace Host
 			Placeholders(audio);
 
 			new GameObject("DirectoryHandler", typeof(DirectoryHandler));
+			new GameObject("CreateFile", typeof(CreateFile));
 			new GameObject("EventSystem", typeof(EventSystem));
 
 			var service = new GameObject("DataService", typeof(Analytics));

@@ -14,5 +14,6 @@ public class GetPPname : MonoBehaviour {
     {
         Debug.Log("submitted" + arg0);
         Log.PPTname = arg0;
+        Log.allowedtoLog = 1;
     }
 }

@@ -102,9 +102,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type, true);
-			c.gameObject = this;
-			components.Add(c);
+			var c = Engine.NewComponent(type, this);
 			if (activeInHierarchy && scene != null && scene.loaded) Engine.AwakeComponent(c);
 			return c;
 		}
