@@ -56,7 +56,7 @@ namespace Host
 			if (underCanvas != null) return underCanvas.gameObject;
 			var found = GameObject.Find(what);
 			if (found != null) return found;
-			return UnityEngine.Object.FindObjectOfType<Canvas>().GetComponentsInChildren<Button>()
+			return Canvas.GetComponentsInChildren<Button>()
 				.Where(b => b.GetComponentInChildren<Text>() != null && b.GetComponentInChildren<Text>().text == what)
 				.Select(b => b.gameObject).LastOrDefault();
 		}

@@ -10,18 +10,18 @@ namespace Host
 		{
 			string data = "data", server = null;
 			TrainingVariant[] variants = null;
-			for (int i = 0; i + 1 < args.Length; i += 2)
+			for (int i = 0; i < args.Length; i += 2)
 			{
-				switch (args[i])
+				var value = i + 1 < args.Length ? args[i + 1] : null;
+				TrainingVariant variant;
+				if (value != null && args[i] == "--data") data = value;
+				else if (value != null && args[i] == "--server") server = value;
+				else if (value != null && args[i] == "--variants" && value.Split(',').All(v => Enum.TryParse(v.Trim(), true, out variant)))
+					variants = value.Split(',').Select(v => (TrainingVariant)Enum.Parse(typeof(TrainingVariant), v.Trim(), true)).ToArray();
+				else
 				{
-					case "--data": data = args[i + 1]; break;
-					case "--server": server = args[i + 1]; break;
-					case "--variants":
-						variants = args[i + 1].Split(',').Select(v => (TrainingVariant)Enum.Parse(typeof(TrainingVariant), v.Trim(), true)).ToArray();
-						break;
-					default:
-						Console.Error.WriteLine("usage: Host [--data DIR] [--variants A,B] [--server URL]");
-						return 2;
+					Console.Error.WriteLine("usage: Host [--data DIR] [--variants AlloCentric,EgoCentric,NoLandMark] [--server URL]");
+					return 2;
 				}
 			}
 			var host = new GameHost(data, variants, server);

@@ -8,6 +8,7 @@ using Server;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 // the game on DataService against the data server stand-in, started on a free loopback port
 public class DataServiceTests : IDisposable
@@ -29,13 +30,6 @@ public class DataServiceTests : IDisposable
 	}
 
 	public void Dispose() { server.Stop(); }
-
-	static bool Shown(string path) { return GameObject.Find("Canvas/" + path) != null; }
-	static string Text(string path) { return GameObject.Find("Canvas/" + path).GetComponent<Text>().text; }
-	static void Run(GameHost game, params string[] commands)
-	{
-		foreach (var command in commands) Assert.Equal("", game.Execute(command));
-	}
 
 	GameHost Start() { return new GameHost(folder, null, url); }
 

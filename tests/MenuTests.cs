@@ -3,11 +3,11 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class MenuTests
 {
 	static GameHost Start(TrainingVariant[] variants = null) { return new GameHost(TestScene.NewDataFolder(), variants); }
-	static bool Shown(string path) { return GameObject.Find("Canvas/" + path) != null; }
 	static string[] TrainingList()
 	{
 		return GameObject.Find("Canvas/TrainingSelect/TrainingButtons").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();

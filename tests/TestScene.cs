@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using Host;
 using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -24,6 +27,16 @@ static class TestScene
 		Engine.RegisterScene("TestScene", build);
 		Engine.LoadMainScene("TestScene");
 	}
+
+	// each command carried out, with nothing to say back
+	public static void Run(GameHost game, params string[] commands)
+	{
+		foreach (var command in commands) Assert.Equal("", game.Execute(command));
+	}
+
+	// a page or element under the main Canvas that is shown, and its text
+	public static bool Shown(string path) { return GameObject.Find("Canvas/" + path) != null; }
+	public static string Text(string path) { return GameObject.Find("Canvas/" + path).GetComponent<Text>().text; }
 
 	public static void Frames(int count)
 	{

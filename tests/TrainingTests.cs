@@ -4,6 +4,7 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 // each training played through the host's commands, as a user plays it
 public class TrainingTests
@@ -16,14 +17,7 @@ public class TrainingTests
 		return game;
 	}
 
-	static void Run(GameHost game, params string[] commands)
-	{
-		foreach (var command in commands) Assert.Equal("", game.Execute(command));
-	}
-
-	static bool Shown(string path) { return GameObject.Find("Canvas/" + path) != null; }
 	static int Coins { get { return App.model.currentSession.inventoryCoins; } }
-	static string Text(string path) { return GameObject.Find("Canvas/" + path).GetComponent<Text>().text; }
 	static string[] Results() { return File.ReadAllLines(DirectoryHandler.ResultsFile).Skip(1).ToArray(); }
 
 	// the results screen, its button to the training's tips and theirs to the start menu
@@ -56,6 +50,12 @@ public class TrainingTests
 		}
 		Assert.All(Results(), line => Assert.StartsWith("EgoOrientation,0,0,", line));
 		Assert.Contains("MeanPointingDev = 0;", Results()[2]);
+		Run(game, "wait 26");
+		Assert.InRange(GameObject.Find("Canvas/ResultMenu/ResultPanel/ResultGraph/ResultBar").GetComponent<Image>().fillAmount, 0.999f, 1.003f);
+		Assert.True(Shown("ResultMenu/ResultPanel/ResultGraph/Godrays"));
+		Assert.Equal("2", Text("ResultMenu/ResultPanel/ResultGraph/CurrentLevel"));
+		Assert.EndsWith("U heeft een niveau vrijgespeeld!", Text("ResultMenu/ResultPanel/MotivatingTxt"));
+		Assert.Contains(Object.FindObjectOfType<AudioSystem>().GetComponent<AudioSource>().played, c => c.name == "GameWin");
 		Assert.Equal(",10,10,", Results()[2].Substring(Results()[2].IndexOf(",10,10,"), 7));
 		FinishBlock(game, new[] { 10, 10, 10 }, "<b>Tip 1:</b> Zoals in de training");
 		Assert.Equal("1,0,0,0,0,0", File.ReadAllText(DirectoryHandler.BlockProgressFile));
@@ -202,7 +202,9 @@ public class TrainingTests
 			Assert.Equal("Loop naar de 2e locatie en druk op spatie", Text("GameHUD/MiniInstructions/CorsiTxt"));
 			Visit(game, "Bumper2");
 			Assert.Equal(2, Coins);
-			Run(game, "wait 4");
+			Run(game, "wait 1");
+			Assert.Equal("Ronde " + (round + 1) + " voltooid!", Text("BetweenGames/RondeText"));
+			Run(game, "wait 3");
 		}
 		Assert.All(Results(), line => Assert.Matches("^AlloOrientationConfiguration,0,0,\\d,[0-9.]+,2,2,.*Environment = [12x]{9};", line));
 		FinishBlock(game, new[] { 2, 2, 2 }, "<b>Tip 1:</b> Wanneer u een route aflegt");

@@ -55,6 +55,12 @@ namespace UnityEngine
 			pressed.Clear();
 		}
 		internal static void EndFrame() { down.Clear(); }
+		internal static void Reset()
+		{
+			pressed.Clear(); down.Clear(); axes.Clear();
+			mouseButtons = new bool[3];
+			touches = new Touch[0];
+		}
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
