@@ -59,9 +59,9 @@ public class ComponentTests
 		Assert.Equal("Press Space Bar To Lock The Angle", ui.inputInfo.GetComponent<Text>().text);
 		ui.DisplayMessage(UISystem.GAMEPLAY_MESSAGE.ADJUST_ORIENTATION);
 		Assert.Equal("Adjust Orientation Towards The Target Perfectly!", ui.message.GetComponent<Text>().text);
-		TestScene.Frames(99);
+		GameHost.Frames(99);
 		Assert.True(ui.message.activeSelf);
-		TestScene.Frames(2);
+		GameHost.Frames(2);
 		Assert.False(ui.message.activeSelf);
 
 		ui.PauseScreen();
@@ -72,9 +72,9 @@ public class ComponentTests
 		ui.UpdateCoinText(2, 7);
 		var coin = score.transform.GetChild(1).gameObject;
 		Assert.Equal("2+", coin.GetComponent<Text>().text);
-		TestScene.Frames(5);
+		GameHost.Frames(5);
 		Assert.True(coin.activeSelf && coin.transform.localPosition.x > 0);
-		TestScene.Frames(6);
+		GameHost.Frames(6);
 		Assert.False(coin.activeSelf);
 		Assert.Equal("Total Coins: 7", score.transform.GetChild(0).GetComponent<Text>().text);
 	}
@@ -92,13 +92,13 @@ public class ComponentTests
 	{
 		AudioSystem audio = null;
 		TestScene.Load(() => audio = Audio());
-		TestScene.Frames(1);
+		GameHost.Frames(1);
 		AudioSystem.PlayTune = "GameWin";
-		TestScene.Frames(3);
+		GameHost.Frames(3);
 		Assert.Equal(new[] { "oneCoin", "GameWin" }, Played(audio));
 		Assert.True(audio.GetComponent<AudioSource>().isPlaying);
 		AudioSystem.PlayTune = "stop";
-		TestScene.Frames(1);
+		GameHost.Frames(1);
 		Assert.False(audio.GetComponent<AudioSource>().isPlaying);
 	}
 
@@ -120,13 +120,13 @@ public class ComponentTests
 			single.display_Score = 60;
 		});
 		SingleProgressBarRun.SingleProgressBarActive = false;
-		TestScene.Frames(120);
+		GameHost.Frames(120);
 		Assert.InRange(bar.ProgressBarObject.fillAmount, 0.3f, 0.303f);
 		Assert.Equal(new[] { "oneCoin", "s1", "s2" }, Played(audio));
 		Assert.Equal(0, single.ProgressBarObject.fillAmount);
 
 		SingleProgressBarRun.SingleProgressBarActive = true;
-		TestScene.Frames(220);
+		GameHost.Frames(220);
 		Assert.InRange(single.ProgressBarObject.fillAmount, 0.6f, 0.603f);
 		Assert.Equal(new[] { "oneCoin", "s1", "s2", "s1", "s2", "s3" }, Played(audio));
 	}
@@ -179,16 +179,16 @@ public class ComponentTests
 			new GameObject("OriUI", typeof(OriUI));
 		});
 		OriManager.gamestate = OriManager.OriState.Free;
-		TestScene.Frames(1);
+		GameHost.Frames(1);
 		Assert.Equal("Onthoud de locatie van de Ingang. Behoud uw richtingsgevoel", text.GetComponent<Text>().text);
 		OriManager.gamestate = OriManager.OriState.InitiateMeasure;
-		TestScene.Frames(1);
+		GameHost.Frames(1);
 		Assert.Equal("Wijs naar de ingang en druk op SPATIE", text.GetComponent<Text>().text);
 		OriManager.gamestate = OriManager.OriState.Measure2;
-		TestScene.Frames(1);
+		GameHost.Frames(1);
 		Assert.StartsWith("U kunt zich nu heroriënteren.", text.GetComponent<Text>().text);
 		OriManager.gamestate = OriManager.OriState.FinishMeasure;
-		TestScene.Frames(1);
+		GameHost.Frames(1);
 		Assert.Equal("", text.GetComponent<Text>().text);
 		Assert.False(bar.activeSelf);
 		OriManager.gamestate = OriManager.OriState.Free;
@@ -236,7 +236,7 @@ public class ComponentTests
 		});
 		Assert.Null(GameObject.Find("Placeholder"));
 		Assert.Contains("Destroyed", logs);
-		TestScene.Frames(20);
+		GameHost.Frames(20);
 		Assert.InRange(rotator.transform.eulerAngles.y, 89.9f, 90.1f);
 		var euler = oriented.transform.rotation.eulerAngles;
 		Assert.True(euler.x < 0.01f && euler.z < 0.01f && oriented.transform.rotation.w != 1);

@@ -37,9 +37,4 @@ static class TestScene
 	// a page or element under the main Canvas that is shown, and its text
 	public static bool Shown(string path) { return GameObject.Find("Canvas/" + path) != null; }
 	public static string Text(string path) { return GameObject.Find("Canvas/" + path).GetComponent<Text>().text; }
-
-	public static void Frames(int count)
-	{
-		while (count-- > 0) Engine.Step();
-	}
 }
