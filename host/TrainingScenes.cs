@@ -121,6 +121,8 @@ namespace Host
 			Trigger("Ender", finish.transform, new Vector3(0, 0, 2));
 			loadout.OrifinishPrefab = finish;
 
+			// OriUI updates before OriManager, so that it sees InitiateMeasure before OriManager moves on to Measure1
+			new GameObject("OriUI", typeof(OriUI));
 			var manager = new GameObject("OriManager", typeof(OriManager)).GetComponent<OriManager>();
 			manager.wallMaterials = new[] { new Material { name = "Walls" }, new Material { name = "Floor" } };
 			var stick = Painted("PointingStick", null, Vector3.zero);
@@ -134,7 +136,6 @@ namespace Host
 			var bar = new GameObject("OriTextBar", typeof(RectTransform), typeof(Image));
 			bar.transform.SetParent(canvas.transform, false);
 			new GameObject("OriText", typeof(RectTransform), typeof(Text)).transform.SetParent(bar.transform, false);
-			new GameObject("OriUI", typeof(OriUI));
 		}
 
 		// Configuration: nine pillar locations in numPad order (7 8 9 / 4 5 6 / 1 2 3), 8 m apart

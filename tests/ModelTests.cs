@@ -17,6 +17,9 @@ public class JsonTests
 		Assert.Equal("x\"y\nA", json["c"]);
 		Assert.Null(json["d"]);
 		Assert.Equal(true, json["e"]);
+		var number = System.Threading.Tasks.Task.Run(() => JSON.Deserialize("42"));
+		Assert.True(number.Wait(5000), "a number that ends the text is read");
+		Assert.Equal(42UL, number.Result);
 	}
 
 	[Fact]
@@ -53,6 +56,8 @@ public class JsonTests
 	public void MalformedJsonIsAParseError()
 	{
 		Assert.Contains("expected key in object", Assert.ThrowsAny<Exception>(() => JSON.Deserialize("{\"a\" 1}")).Message);
+		Assert.Contains("unexpected end of file in list at index 2", Assert.ThrowsAny<Exception>(() => JSON.Deserialize("[1,2 ")).Message);
+		Assert.Contains("unexpected end of file in object", Assert.ThrowsAny<Exception>(() => JSON.Deserialize("{\"a\":1 ")).Message);
 	}
 }
 

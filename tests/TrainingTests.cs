@@ -44,6 +44,7 @@ public class TrainingTests
 		for (int round = 0; round < 3; round++)
 		{
 			Assert.Equal("Onthoud de locatie van de Ingang. Behoud uw richtingsgevoel", GameObject.Find("OriText").GetComponent<Text>().text);
+			Assert.Equal("NoLandMark Orientation 1." + (round + 1), Text("GameHUD/ProgressLabel"));
 			for (int i = 0; i < 5; i++) PointAtTheEntrance(game);
 			Assert.Equal(10, Coins);
 			Run(game, "touch Ender", "wait 4");
@@ -67,7 +68,9 @@ public class TrainingTests
 	public void OrientationCoinsFollowThePointingAngle()
 	{
 		var game = Begin("Orientation", 1);
-		Run(game, "touch MeasuringPoint", "face Ego_Ori_OrientationPoint", "turn 40", "key Space");
+		Run(game, "touch MeasuringPoint");
+		Assert.Equal("Wijs naar de ingang en druk op SPATIE", GameObject.Find("OriText").GetComponent<Text>().text);
+		Run(game, "face Ego_Ori_OrientationPoint", "turn 40", "key Space", "wait 0.05");
 		Assert.Equal(1, Coins);
 		Assert.Equal("U kunt zich nu heroriënteren. Wijs precies naar de ingang en druk nogmaals op SPATIE", GameObject.Find("OriText").GetComponent<Text>().text);
 		Run(game, "key Space");
@@ -268,6 +271,11 @@ public class TrainingTests
 		Assert.Equal(0, Coins);
 		Assert.Equal(GameObject.Find("Target_Location").transform.position, marker.transform.position);
 		Assert.True(Controller.PercentageOfPath <= 0);
+		Run(game, "face Target_Location", "walk " + (TargetDistance() - 1).ToString(System.Globalization.CultureInfo.InvariantCulture), "wait 4");
+		// the next round starts its distance from zero: walked straight, it keeps its 2 coins
+		Run(game, "click Start", "face Target_Location");
+		Run(game, "walk " + (TargetDistance() - 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Assert.Equal(2, Coins);
 	}
 
 	[Fact]

@@ -7,9 +7,13 @@ public class DistCalc : MonoBehaviour
 
     private Vector3 lastPosition;
 
-    void Start()
+    void Awake()
     {
         DistanceTravelled = 0;
+    }
+
+    void Start()
+    {
         StartDistCalc = true;
         lastPosition = transform.position;
     }

@@ -268,13 +268,13 @@ namespace Common.Json
 			var sb = new StringBuilder();
 			var hasDot = false;
 			var hasSign = false;
-			while(pos < json.Length) {
-				if(json[pos] >= '0' && json[pos] <= '9') {
+			while(pos <= json.Length) {
+				if(pos < json.Length && json[pos] >= '0' && json[pos] <= '9') {
 					sb.Append(json[pos++]);
-				} else if(!hasDot && json[pos] == '.') {
+				} else if(pos < json.Length && !hasDot && json[pos] == '.') {
 					sb.Append(json[pos++]);
 					hasDot = true;
-				} else if(!hasSign && json[pos] == '-' && sb.Length == 0) {
+				} else if(pos < json.Length && !hasSign && json[pos] == '-' && sb.Length == 0) {
 					sb.Append(json[pos++]);
 					hasSign = true;
 				} else {
@@ -466,7 +466,7 @@ namespace Common.Json
 		}
 	    
 		object reportError(string format, params object[] args) {
-			throw new Exception(String.Format("Parse error on token {0} ({1}): {2}", pos, tokens[pos], String.Format(format, args)));
+			throw new Exception(String.Format("Parse error on token {0} ({1}): {2}", pos, pos < tokens.Length ? tokens[pos] : null, String.Format(format, args)));
 		}
 	}
 

@@ -315,7 +315,7 @@ public partial class AppUI : MonoBehaviour {
                     ui["GameHUD/MiniInstructions/CorsiTxt"].hide();
                 }
 
-                ui["GameHUD/ProgressLabel"].text.text = string.Format("{0} {1} {2}.{3}", App.model.currentUser.trainingVariants, App.model.currentChallenge.name, App.model.currentSession.blockIndex + 1, App.model.currentSession.roundIndex + 1);
+                ui["GameHUD/ProgressLabel"].text.text = string.Format("{0} {1} {2}.{3}", string.Join(" ", App.model.currentUser.trainingVariants), App.model.currentChallenge.name, App.model.currentSession.blockIndex + 1, App.model.currentSession.roundIndex + 1);
                 ui["GameHUD/CoinsLabel"].text.text = string.Format("{0}/{1}", App.model.currentSession.inventoryCoins, App.controller.MaxCoins);
                 ui["GameHUD/RestartButton"].onClick(() => {
                     App.controller.AbortGame();
