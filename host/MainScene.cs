@@ -1,6 +1,7 @@
 // Host (plays Unity's part, not the game's code): builds the main scene's objects as Unity would load the scene.
 // Engine scenes are not written: only the objects and names that the scripts read, with blank placeholders for art.
 using System;
+using System.Linq;
 using Common.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,14 +25,13 @@ namespace Host
 				if (existing != null) go = existing.gameObject;
 				else
 				{
-					go = new GameObject(parts[i], i == parts.Length - 1 ? With(typeof(RectTransform), components) : new[] { typeof(RectTransform) });
+					go = new GameObject(parts[i], i == parts.Length - 1 ? new[] { typeof(RectTransform) }.Concat(components).ToArray() : new[] { typeof(RectTransform) });
 					if (parent != null) go.transform.SetParent(parent, false);
 				}
 				parent = go.transform;
 			}
 			return go;
 		}
-		static Type[] With(Type first, Type[] rest) { var all = new Type[rest.Length + 1]; all[0] = first; rest.CopyTo(all, 1); return all; }
 
 		public static Text Text(Transform parent, string path, string text = "")
 		{

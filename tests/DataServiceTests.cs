@@ -1,12 +1,10 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Host;
 using Server;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static TestScene;
 
@@ -53,8 +51,7 @@ public class DataServiceTests : IDisposable
 		LogIn(game, "bob@example.org", "pw");
 		Assert.True(Shown("StartMenu"));
 		Run(game, "click Training");
-		Assert.Equal(new[] { "Distal", "Configuration", "Map use" },
-			GameObject.Find("Canvas/TrainingSelect/TrainingButtons").GetComponentsInChildren<Text>().Select(t => t.text));
+		Assert.Equal(new[] { "Distal", "Configuration", "Map use" }, TrainingList());
 	}
 
 	[Fact]

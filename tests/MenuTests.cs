@@ -1,4 +1,3 @@
-using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,10 +7,6 @@ using static TestScene;
 public class MenuTests
 {
 	static GameHost Start(TrainingVariant[] variants = null) { return new GameHost(TestScene.NewDataFolder(), variants); }
-	static string[] TrainingList()
-	{
-		return GameObject.Find("Canvas/TrainingSelect/TrainingButtons").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
-	}
 
 	[Fact]
 	public void StartUpShowsTheStartMenuWithTheAppVersion()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,4 +38,10 @@ static class TestScene
 	// a page or element under the main Canvas that is shown, and its text
 	public static bool Shown(string path) { return GameObject.Find("Canvas/" + path) != null; }
 	public static string Text(string path) { return GameObject.Find("Canvas/" + path).GetComponent<Text>().text; }
+
+	// the names on the training list's buttons
+	public static string[] TrainingList()
+	{
+		return GameObject.Find("Canvas/TrainingSelect/TrainingButtons").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+	}
 }

@@ -236,6 +236,8 @@ public class TrainingTests
 		return Vector3.Distance(GameObject.Find("Target_Location").transform.position, GameHost.Player.transform.position);
 	}
 
+	static string Walk(float meters) { return "walk " + meters.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+
 	[Fact]
 	public void DistalPlaysToTheResults()
 	{
@@ -247,9 +249,9 @@ public class TrainingTests
 			Run(game, "click Start", "face Target_Location");
 			Assert.True(Shown("GameHUD/DistanceBar"));
 			var distance = TargetDistance();
-			Run(game, "walk " + (distance / 2).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			Run(game, Walk(distance / 2));
 			Assert.InRange(GameObject.Find("Canvas/GameHUD/DistanceBar").GetComponent<Image>().fillAmount, 0.86f, 0.89f);
-			Run(game, "walk " + (distance / 2 - 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+			Run(game, Walk(distance / 2 - 1));
 			Assert.Equal(2, Coins);
 			Run(game, "wait 4");
 		}
@@ -264,17 +266,17 @@ public class TrainingTests
 		Run(game, "click Start", "face Target_Location", "turn 180");
 		var distance = TargetDistance();
 		var marker = GameObject.Find("LocationShowIcon");
-		Run(game, "walk " + (2 * distance + 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Run(game, Walk(2 * distance + 1));
 		Assert.Equal(1, Coins);
 		Assert.NotEqual(GameObject.Find("Target_Location").transform.position, marker.transform.position);
-		Run(game, "walk " + (2 * distance).ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Run(game, Walk(2 * distance));
 		Assert.Equal(0, Coins);
 		Assert.Equal(GameObject.Find("Target_Location").transform.position, marker.transform.position);
 		Assert.True(Controller.PercentageOfPath <= 0);
-		Run(game, "face Target_Location", "walk " + (TargetDistance() - 1).ToString(System.Globalization.CultureInfo.InvariantCulture), "wait 4");
+		Run(game, "face Target_Location", Walk(TargetDistance() - 1), "wait 4");
 		// the next round starts its distance from zero: walked straight, it keeps its 2 coins
 		Run(game, "click Start", "face Target_Location");
-		Run(game, "walk " + (TargetDistance() - 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Run(game, Walk(TargetDistance() - 1));
 		Assert.Equal(2, Coins);
 	}
 

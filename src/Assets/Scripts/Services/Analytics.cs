@@ -5,8 +5,12 @@ using UnityEngine;
 /// </summary>
 public class Analytics : MonoBehaviour {
 
+	static string Key(int challengeIndex) {
+		return "analytics_challenge" + challengeIndex;
+	}
+
 	public GameAnalytics GetChallengeAnalytics(int challengeIndex) {
-		string key = "analytics_challenge" + challengeIndex;
+		string key = Key(challengeIndex);
 		return new GameAnalytics {
 			AnalyticsType = AnalyticsType.Challenge,
 			ChallengeType = (ChallengeType)challengeIndex,
@@ -17,11 +21,11 @@ public class Analytics : MonoBehaviour {
 
 	public void SaveChallengeStartCount(int challengeIndex) {
 		var analytics = GetChallengeAnalytics(challengeIndex);
-		PlayerPrefs.SetInt("analytics_challenge" + challengeIndex + "_startcount", analytics.StartCount + 1);
+		PlayerPrefs.SetInt(Key(challengeIndex) + "_startcount", analytics.StartCount + 1);
 	}
 
 	public void SaveChallengePlayTime(int challengeIndex, float duration) {
 		var analytics = GetChallengeAnalytics(challengeIndex);
-		PlayerPrefs.SetFloat("analytics_challenge" + challengeIndex + "_playtime", analytics.PlayTime + duration);
+		PlayerPrefs.SetFloat(Key(challengeIndex) + "_playtime", analytics.PlayTime + duration);
 	}
 }
