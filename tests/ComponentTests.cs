@@ -36,6 +36,9 @@ public class ComponentTests
 		Assert.Equal(0, Log.allowedtoLog);
 		CreateFile.WriteLine("Piet\t10-12\tNavigation");
 		Assert.Equal("Piet\t10-12\tNavigation", File.ReadAllLines(file).Last());
+		Assert.Equal("", game.Execute("type StartMenu/ParticipantName Piet"));
+		Assert.Equal("Piet\t10-12\tNavigation", File.ReadAllLines(file).Last());
+		Assert.Single(File.ReadAllLines(file), l => l.StartsWith("PPT\t"));
 	}
 
 	[Fact]
@@ -113,22 +116,22 @@ public class ComponentTests
 			audio = Audio();
 			bar = New("Bar", null, typeof(Image), typeof(ProgressBarRun)).GetComponent<ProgressBarRun>();
 			bar.ProgressBarObject = bar.GetComponent<Image>();
-			bar.display_Score = 30;
+			bar.display_Score = 50;
 			single = New("Single", null, typeof(Image), typeof(SingleProgressBarRun)).GetComponent<SingleProgressBarRun>();
 			single.ProgressBarObject = single.GetComponent<Image>();
 			single.ProgressBarObject.fillAmount = 0;
-			single.display_Score = 60;
+			single.display_Score = 74;
 		});
 		SingleProgressBarRun.SingleProgressBarActive = false;
-		GameHost.Frames(120);
-		Assert.InRange(bar.ProgressBarObject.fillAmount, 0.3f, 0.303f);
-		Assert.Equal(new[] { "oneCoin", "s1", "s2" }, Played(audio));
+		GameHost.Frames(200);
+		Assert.InRange(bar.ProgressBarObject.fillAmount, 0.5f, 0.503f);
+		Assert.Equal(new[] { "oneCoin", "s1", "s2", "s3" }, Played(audio));
 		Assert.Equal(0, single.ProgressBarObject.fillAmount);
 
 		SingleProgressBarRun.SingleProgressBarActive = true;
-		GameHost.Frames(220);
-		Assert.InRange(single.ProgressBarObject.fillAmount, 0.6f, 0.603f);
-		Assert.Equal(new[] { "oneCoin", "s1", "s2", "s1", "s2", "s3" }, Played(audio));
+		GameHost.Frames(300);
+		Assert.InRange(single.ProgressBarObject.fillAmount, 0.74f, 0.743f);
+		Assert.Equal(new[] { "oneCoin", "s1", "s2", "s3", "s1", "s2", "s3", "s4" }, Played(audio));
 	}
 
 	[Fact]

@@ -69,6 +69,12 @@ public class DataServiceTests : IDisposable
 		PlayerPrefs.SetString("token", "unknown");
 		Start();
 		Assert.True(Shown("LoginMenu"));
+
+		server.Stop(); // no connection: the login page, and the network error on login
+		game = Start();
+		Assert.True(Shown("LoginMenu"));
+		LogIn(game, "anna@example.org", "geheim");
+		Assert.Contains("refused", Text("ErrorPanel/Panel/Message"));
 	}
 
 	[Fact]

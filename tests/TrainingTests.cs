@@ -334,6 +334,9 @@ public class TrainingTests
 		Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Landmark_Corsi").IsValid());
 		Run(game, "wait 2");
 		Assert.Matches("^AlloOrientationConfiguration,0,0,0,[0-9.]+,1,2,", Results().Single());
+		Run(game, "click Training", "click Configuration", "click 1", "click Start", "wait 0.2", "click Start");
+		Visit(game, "Bumper1");
+		Assert.Equal(1, Coins);
 	}
 
 	[Fact]

@@ -25,8 +25,9 @@ public class CreateFile : MonoBehaviour {
             string direct = thisexe + "/Output";
             Directory.CreateDirectory(direct);
             filename = direct + "/Bsc17" + writepptname + ".txt";
-            StreamWriter writer = new StreamWriter(File.Create(filename));
-            writer.WriteLine("PPT" + "\t" + "Date" + "\t" + "Task" + "\t" + "Round" + "\t" + "Block" + "\t" + "Level" + "\t" + "TimetoEnd" + "\t" + "NRDeadEndsVisit" + "\t" + "NRJunctions" + "\t" + "NamesofDeadEndsVisited" + "\t" + "NamesofLMsatJunctions" + "\t" + "AVpointingDev" + "\t" + "DevatPointingX" + "\t" + "DistTravelled" + "\t" + "MinimalDist" + "\t" + "NRroomsVis" + "\t" +"NRMinosVis" + "\t" + "MapDetails" + "\n");
+            StreamWriter writer = new StreamWriter(File.Open(filename, FileMode.Append));
+            if (writer.BaseStream.Length == 0)
+                writer.WriteLine("PPT" + "\t" + "Date" + "\t" + "Task" + "\t" + "Round" + "\t" + "Block" + "\t" + "Level" + "\t" + "TimetoEnd" + "\t" + "NRDeadEndsVisit" + "\t" + "NRJunctions" + "\t" + "NamesofDeadEndsVisited" + "\t" + "NamesofLMsatJunctions" + "\t" + "AVpointingDev" + "\t" + "DevatPointingX" + "\t" + "DistTravelled" + "\t" + "MinimalDist" + "\t" + "NRroomsVis" + "\t" +"NRMinosVis" + "\t" + "MapDetails" + "\n");
 
                 writer.Close();
                 Debug.Log("enkele log");

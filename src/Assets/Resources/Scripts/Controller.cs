@@ -199,6 +199,7 @@ public class Controller : MonoBehaviour
         App.model.currentSession.blockIndex = blockIndex;
         App.model.currentSession.roundIndex = roundIndex;
         App.model.currentSession.inventoryCoins = 0;
+        CurrentOrder = 0;
 
         ChallengeBlock block = challenge.blocks[blockIndex];
         ChallengeRound round = block.rounds[roundIndex];

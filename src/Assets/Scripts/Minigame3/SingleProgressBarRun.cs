@@ -36,6 +36,7 @@ public class SingleProgressBarRun : MonoBehaviour
                 float calc_Score = cur_Score / max_Score;
                 setProgressBar(calc_Score);
             }
+            else return; // the tunes sound as the score steps past them
 
 
             if (cur_Score > 7 && cur_Score < 7.3f)
