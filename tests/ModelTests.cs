@@ -42,6 +42,18 @@ public class JsonTests
 		Assert.Contains("\"$type\" : \"ChallengeRound\"", text);
 		var back = JSON.Map<ChallengeRound>(JSON.Deserialize(text));
 		Assert.Equal((2, 5, MapMode.SplitscreenHidePlayer), (back.mapSetIndex, back.param, back.mapMode));
+
+		var map = InDutch(() => JSON.Map<MapSet>(JSON.Deserialize(JSON.Serialize(new MapSet { sceneNames = new[] { "a\"b\\c\nd" }, minimapCameraSize = 4.5f }))));
+		Assert.Equal(("a\"b\\c\nd", 4.5f), (map.sceneNames.Single(), map.minimapCameraSize));
+	}
+
+	// a culture that writes a decimal comma
+	static T InDutch<T>(Func<T> run)
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+		try { return run(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
@@ -50,6 +62,8 @@ public class JsonTests
 		var block = new ChallengeBlock { rounds = new[] { new ChallengeRound { mapSetIndex = 1, param = 3, mapMode = MapMode.Splitscreen } } };
 		Assert.Equal("new ChallengeBlock {rounds = new ChallengeRound[] {new ChallengeRound {mapSetIndex = 1,param = 3,mapMode = MapMode.Splitscreen}}}",
 			JSON.SerializeCSharp(block, "", "", 0));
+		Assert.Equal("new MapSet {sceneNames = new string[] {\"a\\\"b\"},minimapCameraSize = 4.5f}",
+			InDutch(() => JSON.SerializeCSharp(new MapSet { sceneNames = new[] { "a\"b" }, minimapCameraSize = 4.5f }, "", "", 0)));
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -38,7 +39,7 @@ namespace Common.Json
 			}
 			else if(o is string)
 			{
-				sb.AppendFormat("\"{0}\"", o);
+				sb.AppendFormat("\"{0}\"", Escape((string)o));
 			}
 			else if(o is bool)
 			{
@@ -46,7 +47,7 @@ namespace Common.Json
 			}
 			else if(o.GetType().IsPrimitive)
 			{
-				sb.AppendFormat("{0}", o);
+				sb.AppendFormat(CultureInfo.InvariantCulture, "{0}", o);
 			}
 			else if(o is Array)
 			{
@@ -112,7 +113,7 @@ namespace Common.Json
 			}
 			else if(o is string)
 			{
-				sb.AppendFormat("\"{0}\"", o);
+				sb.AppendFormat("\"{0}\"", Escape((string)o));
 			}
 			else if(o is bool)
 			{
@@ -120,7 +121,7 @@ namespace Common.Json
 			}
 			else if(o is int || o is float)
 			{
-				sb.AppendFormat("{0}", o);
+				sb.AppendFormat(CultureInfo.InvariantCulture, o is float ? "{0}f" : "{0}", o);
 			}
 			else if(o is Array)
 			{
@@ -171,6 +172,22 @@ namespace Common.Json
 				}
 				level--;
 				sb.Append("}");
+			}
+			return sb.ToString();
+		}
+
+		// a string's text between quotes, as JSON and C# both read it back
+		static string Escape(string s)
+		{
+			var sb = new StringBuilder();
+			foreach(var c in s)
+			{
+				if(c == '"' || c == '\\') sb.Append('\\').Append(c);
+				else if(c == '\n') sb.Append("\\n");
+				else if(c == '\r') sb.Append("\\r");
+				else if(c == '\t') sb.Append("\\t");
+				else if(c < ' ') sb.AppendFormat("\\u{0:x4}", (int)c);
+				else sb.Append(c);
 			}
 			return sb.ToString();
 		}
@@ -287,7 +304,7 @@ namespace Common.Json
 							}
 						}
 						else if(sb.Length > 1)
-							tokens.Add(new JsonToken { type = JsonTokenType.Number, value = float.Parse(sb.ToString()) });
+							tokens.Add(new JsonToken { type = JsonTokenType.Number, value = float.Parse(sb.ToString(), CultureInfo.InvariantCulture) });
 						else return 0;
 						return pos;
 					}
