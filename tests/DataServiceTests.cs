@@ -82,7 +82,7 @@ public class DataServiceTests : IDisposable
 	{
 		var game = Start();
 		LogIn(game, "anna@example.org", "geheim");
-		Run(game, "click Training", "click Configuration", "click 1", "click Start", "wait 0.2");
+		StartTraining(game, "Configuration", 1);
 		for (int round = 0; round < 3; round++)
 			Run(game, "click Start", "touch Bumper1", "key Space", "touch Bumper2", "key Space", "wait 4");
 		Assert.True(Shown("ResultMenu"));

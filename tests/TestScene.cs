@@ -35,6 +35,12 @@ static class TestScene
 		foreach (var command in commands) Assert.Equal("", game.Execute(command));
 	}
 
+	// from the start menu to a started training at that level
+	public static void StartTraining(GameHost game, string training, int level)
+	{
+		Run(game, "click Training", "click " + training, "click " + level, "click Start", "wait 0.2");
+	}
+
 	// a page or element under the main Canvas that is shown, and its text
 	public static bool Shown(string path) { return GameObject.Find("Canvas/" + path) != null; }
 	public static string Text(string path) { return GameObject.Find("Canvas/" + path).GetComponent<Text>().text; }

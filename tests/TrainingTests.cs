@@ -13,7 +13,7 @@ public class TrainingTests
 	{
 		TestScene.NewDataFolder();
 		var game = new GameHost(Application.dataPath, variants.Length == 0 ? null : variants);
-		Run(game, "click Training", "click " + training, "click " + level, "click Start", "wait 0.2");
+		StartTraining(game, training, level);
 		return game;
 	}
 
@@ -334,7 +334,8 @@ public class TrainingTests
 		Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Landmark_Corsi").IsValid());
 		Run(game, "wait 2");
 		Assert.Matches("^AlloOrientationConfiguration,0,0,0,[0-9.]+,1,2,", Results().Single());
-		Run(game, "click Training", "click Configuration", "click 1", "click Start", "wait 0.2", "click Start");
+		StartTraining(game, "Configuration", 1);
+		Run(game, "click Start");
 		Visit(game, "Bumper1");
 		Assert.Equal(1, Coins);
 	}
