@@ -819,7 +819,7 @@ public class Controller : MonoBehaviour
                     FillRooms(rooms, roundSize, AlloRoomType.Minotaur, roundSize - 2);
                     FillRooms(rooms, roundSize, AlloRoomType.Landmark, 4 * (roundSize - 2));
 
-                    int[] indices = Randomizing.PickRandomIndices(46, 46);
+                    int[] indices = Randomizing.PickRandomIndices(Content.alloMapLandmarkCount, Content.alloMapLandmarkCount);
                     int indexIndex;
 
                     indexIndex = 1;
@@ -1069,7 +1069,7 @@ public class Controller : MonoBehaviour
                     int NrofDeadEndsVisitLM = 0;
 
                     var scrambledmapName = challenge.scrambles[round.mapSetIndex].scramblesceneNames[PickmapInt];
-                    landmarkSelection = Randomizing.PickRandomIndices(46, 46);
+                    landmarkSelection = Randomizing.PickRandomIndices(Content.egoLandmarkCount, Content.egoLandmarkCount);
 
                     Debug.Log("ini load map demo =" + mapName);
                     Debug.Log("ini load map play =" + scrambledmapName);
@@ -1087,7 +1087,7 @@ public class Controller : MonoBehaviour
                             Debug.Log("rebuild load map play =" + scrambledmapName);
 
                             LMDemoEgoNavigationMap(true, scrambledmapName, out waypointslm);
-                            MaxCoins = MaxCoins = (waypointslm.Length - 1) / 2;
+                            MaxCoins = (waypointslm.Length - 1) / 2;
                             MaxRounds = 2;
                             EgoLMphase = 2;
 
@@ -1151,8 +1151,7 @@ public class Controller : MonoBehaviour
                     break;
 
             }
-            string detailPath = string.Format("appversion: {0};\tscene: {1};\tparam: {2};\tmapmode: {3};\tstartpos: {4};\t {5};", details.appversion, details.scene, details.param, details.mapmode, details.startPos, details.sb.ToString());
-            App.model.currentSession.roundDetails = detailPath;
+            App.model.currentSession.roundDetails = string.Format("appversion: {0};\tscene: {1};\tparam: {2};\tmapmode: {3};\tstartpos: {4};\t {5};", details.appversion, details.scene, details.param, details.mapmode, details.startPos, details.sb.ToString());
         }
 
         StartCoroutine(LoadScene(scenename, onComplete));
@@ -1267,7 +1266,7 @@ public class Controller : MonoBehaviour
 
         var navigation = FindObjectOfType<EgoDecisions>();
 
-        int[] landmarkSelection = Randomizing.PickRandomIndices(46, 46);
+        int[] landmarkSelection = Randomizing.PickRandomIndices(Content.egoLandmarkCount, Content.egoLandmarkCount);
 
         int nextLandmarkIndex = 1;
 
@@ -1464,11 +1463,7 @@ public class Controller : MonoBehaviour
         {
             if (showLandmarks)
             {
-                var scoped = new[]
-               {
-                    landmarkSelection[45]
-                    };
-                var path = $"Landmarks/Egocentric_DecisionPoint/Landmark_Rect{scoped[0]}";
+                var path = $"Landmarks/Egocentric_DecisionPoint/Landmark_Rect{landmarkSelection[45]}";
                 ReplaceAllTextures(go.transform.Find("Landmark"), path);
             }
             else
