@@ -474,10 +474,10 @@ public class GenerateContent
     static Color colorFromUint(uint rgba)
     {
         return new Color(
-            (float)((rgba >> 24) & 0xff) / 255.0f, 
-            (float)((rgba >> 16) & 0xff) / 255.0f,
-            (float)((rgba >> 8) & 0xff) / 255.0f, 
-            (float)((rgba >> 0) & 0xff) / 255.0f);
+            ((rgba >> 24) & 0xff) / 255.0f, 
+            ((rgba >> 16) & 0xff) / 255.0f,
+            ((rgba >> 8) & 0xff) / 255.0f, 
+            ((rgba >> 0) & 0xff) / 255.0f);
     }
 
     static string[] selectSceneNames(string regexp)

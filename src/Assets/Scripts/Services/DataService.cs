@@ -150,7 +150,7 @@ public class DataService : MonoBehaviour, IDataService {
 			}, ( error, result ) => {
 				Debug.LogWarningFormat("network error: {0} at {1}\n{2}", error, www.url, result);
 				ErrorResult typedMessage = null;
-				try { typedMessage = Common.Json.JSON.Map<ErrorResult>(Common.Json.JSON.Deserialize(result)); } catch( Exception ) {}
+				try { typedMessage = JSON.Map<ErrorResult>(JSON.Deserialize(result)); } catch( Exception ) {}
 				onFail((typedMessage == null || typedMessage.error == null) ? error : typedMessage.error);
 			} )
 		);

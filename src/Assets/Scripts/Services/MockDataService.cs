@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Collections;
 using UnityEngine;
 
@@ -53,9 +52,7 @@ public class MockDataService: MonoBehaviour, IDataService {
 		Debug.Log("level uitgespeeld, function: Log Results");
 
 		//write results file in the current Analytics file in the correct location
-		StringBuilder gSb = new StringBuilder();
-		gSb.Append(resultLog.GetCsvData(false));
-		DirectoryHandler.WriteLogDataInput = gSb.ToString();
+		DirectoryHandler.WriteLogDataInput = resultLog.GetCsvData(false);
 		DirectoryHandler.WriteLogData(DirectoryHandler.WriteLogDataInput);
 
 		Debug.Log(String.Format("Writing analytics data - round {0}", resultLog.roundIndex));
