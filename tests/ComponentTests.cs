@@ -66,6 +66,11 @@ public class ComponentTests
 		Assert.True(ui.message.activeSelf);
 		GameHost.Frames(2);
 		Assert.False(ui.message.activeSelf);
+		ui.DisplayMessage(UISystem.GAMEPLAY_MESSAGE.MEASURING_AREA);
+		GameHost.Frames(60);
+		ui.DisplayMessage(UISystem.GAMEPLAY_MESSAGE.MOVE_TEXT);
+		GameHost.Frames(60);
+		Assert.True(ui.message.activeSelf); // five seconds from the last message
 
 		ui.PauseScreen();
 		Assert.True(ui.IsPauseScreenON && ui.pauseObj.activeSelf);

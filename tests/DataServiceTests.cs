@@ -75,6 +75,16 @@ public class DataServiceTests : IDisposable
 		Assert.True(Shown("LoginMenu"));
 		LogIn(game, "anna@example.org", "geheim");
 		Assert.Contains("refused", Text("ErrorPanel/Panel/Message"));
+
+		var web = new HttpListener(); // a web page instead of the data: the login page, and the error on login
+		web.Prefixes.Add(url.Substring(0, url.IndexOf("api/")));
+		web.Start();
+		System.Threading.Tasks.Task.Run(() => { try { while (true) using (var page = web.GetContext().Response) page.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("<p>")); } catch (HttpListenerException) { } });
+		game = Start();
+		Assert.True(Shown("LoginMenu"));
+		LogIn(game, "anna@example.org", "geheim");
+		Assert.Equal("invalid data", Text("ErrorPanel/Panel/Message"));
+		web.Stop();
 	}
 
 	[Fact]

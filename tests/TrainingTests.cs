@@ -32,6 +32,11 @@ public class TrainingTests
 		Assert.True(Shown("StartMenu"));
 	}
 
+	static readonly string[] FailureTexts = { "Goed geprobeerd! Het lijkt altijd onmogelijk, totdat het gedaan is!",
+		"Blijf oefenen! Het is de tegenwind die de vlieger doet stijgen", "Met oefening zal ook dit lukken, geef niet op!", "Dit onderdeel is nog wat lastig. Blijf oefenen!",
+		"Als u blijft oefenen zal dit onderdeel lukken!", "Goed geprobeerd! Blijf zo door gaan!", "Goed geprobeerd! Al doende leert men!",
+		"Bijna! Als u oefent zal dit onderdeel ook lukken!", "Ga zo door, met meer oefening komt u er wel!" };
+
 	static void PointAtTheEntrance(GameHost game)
 	{
 		Run(game, "touch MeasuringPoint", "face Ego_Ori_OrientationPoint", "key Space", "key Space");
@@ -72,9 +77,13 @@ public class TrainingTests
 		Assert.Equal("Wijs naar de ingang en druk op SPATIE", GameObject.Find("OriText").GetComponent<Text>().text);
 		Run(game, "face Ego_Ori_OrientationPoint", "turn 40", "key Space", "wait 0.05");
 		Assert.Equal(1, Coins);
+		var walls = Object.FindObjectOfType<OriManager>().wallMaterials[0];
+		Assert.InRange(walls.color.a, 0.5f, 0.99f); // the walls fade to transparent
 		Assert.Equal("U kunt zich nu heroriënteren. Wijs precies naar de ingang en druk nogmaals op SPATIE", GameObject.Find("OriText").GetComponent<Text>().text);
 		Run(game, "key Space");
 		Assert.Equal(OriManager.OriState.Measure2, OriManager.gamestate); // re-orienting needs 25 degrees or less
+		Run(game, "wait 0.5");
+		Assert.Equal(0.45f, walls.color.a);
 		Run(game, "turn -30", "key Space", "wait 0.1");
 		Assert.Equal(OriManager.OriState.Free, OriManager.gamestate);
 		Run(game, "touch MeasuringPoint", "face Ego_Ori_OrientationPoint", "turn 90", "key Space");
@@ -82,6 +91,8 @@ public class TrainingTests
 		Assert.Equal(OriManager.OriState.Measure2, OriManager.gamestate);
 		Run(game, "face Ego_Ori_OrientationPoint", "key Space", "wait 0.1", "touch MeasuringPoint", "face Ego_Ori_OrientationPoint", "turn -20", "key Space");
 		Assert.Equal(3, Coins);
+		Run(game, "face Ego_Ori_OrientationPoint", "key Space", "wait 0.1", "touch MeasuringPoint", "face Ego_Ori_OrientationPoint", "turn 60", "key Space");
+		Assert.Equal((3, OriManager.OriState.Measure2), (Coins, OriManager.gamestate)); // 60 degrees and more: no coin
 	}
 
 	[Fact]
@@ -111,6 +122,12 @@ public class TrainingTests
 		Run(game, "touch " + deadEnds[1], "touch Finish");
 		Assert.Equal(0, Coins);
 		Assert.Contains("NrofDeadEnds = 2;", App.model.currentSession.roundDetails);
+
+		// a block without coins ends in the texts for a failure and the loss tune
+		Run(game, "wait 4", "wait 27", "touch Finish", "wait 4", "wait 27", "touch Finish", "wait 5");
+		var texts = Enumerable.Range(0, 40).Select(i => { ResultsUI.isReset = true; Run(game, "wait 0.05"); return Text("ResultMenu/ResultPanel/MotivatingTxt"); }).Distinct().ToList();
+		Assert.True(texts.Count() > 4 && texts.All(FailureTexts.Contains));
+		Assert.Contains(Object.FindObjectOfType<AudioSystem>().GetComponent<AudioSource>().played, c => c.name == "GameLoss");
 	}
 
 	[Fact]
@@ -313,8 +330,7 @@ public class TrainingTests
 		Assert.Contains("Uw score wordt bepaald", Text("ResultMenu/ResultPanel/MotivatingTxt"));
 		Run(game, "wait 20");
 		Assert.Equal("2", Text("ResultMenu/ResultPanel/ResultGraph/CurrentLevel"));
-		Assert.Contains(Text("ResultMenu/ResultPanel/MotivatingTxt"), new[] { "Goed geprobeerd! Het lijkt altijd onmogelijk, totdat het gedaan is!",
-			"Blijf oefenen! Het is de tegenwind die de vlieger doet stijgen", "Met oefening zal ook dit lukken, geef niet op!", "Dit onderdeel is nog wat lastig. Blijf oefenen!" });
+		Assert.Contains(Text("ResultMenu/ResultPanel/MotivatingTxt"), FailureTexts);
 		Assert.Contains(Object.FindObjectOfType<AudioSystem>().GetComponent<AudioSource>().played, c => c.name == "GameLoss");
 		Assert.Equal("0,0,0,0,1,0", File.ReadAllText(DirectoryHandler.BlockProgressFile));
 	}

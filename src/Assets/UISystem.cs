@@ -91,6 +91,7 @@ public class UISystem : MonoBehaviour
         message.SetActive(true);
         msgText.text = msgTexts[(int)msg_];
 
+        StopAllCoroutines(); // an earlier message's timer would hide this one early
         StartCoroutine(ShowGamePlayMSG());
     }
 

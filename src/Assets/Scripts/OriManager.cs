@@ -112,7 +112,7 @@ public class OriManager : MonoBehaviour {
                     measurementLog += "Measurepoint " + measurepointnumber.ToString() + " = " + pointingAnswer.ToString() + " : ";
                     Debug.Log(measurementLog);
                 }
-                else if (pointingAnswer < 60f && pointingAnswer > 30f && Input.GetKeyDown(KeyCode.Space))
+                else if (pointingAnswer < 60f && pointingAnswer >= 30f && Input.GetKeyDown(KeyCode.Space))
                 {
                     Debug.Log("confirmed");
                     Debug.Log(pointingAnswer + "=pointingAnswer");
@@ -124,7 +124,7 @@ public class OriManager : MonoBehaviour {
                     measurementLog += "Measurepoint " + measurepointnumber.ToString() + " = " + pointingAnswer.ToString() + " : ";
                     Debug.Log(measurementLog);
                 }
-                else if (pointingAnswer > 60f && Input.GetKeyDown(KeyCode.Space))
+                else if (pointingAnswer >= 60f && Input.GetKeyDown(KeyCode.Space))
                 {
                     Debug.Log("confirmed");
                     Debug.Log(pointingAnswer + "=pointingAnswer");
@@ -174,9 +174,6 @@ public class OriManager : MonoBehaviour {
             material.DisableKeyword("_ALPHABLEND_ON");
             material.EnableKeyword("_ALPHAPREMULTIPLY_ON");
             material.renderQueue = 3000;
-            Color color_material = material.color;
-            color_material.a = transparencyLevel;
-            material.color = color_material;
         }
         increaseTransparency = true;
     }

@@ -103,7 +103,7 @@ public class ResultsUI : MonoBehaviour
     {
         Godrays.gameObject.SetActive(false);
         CurrentResultScore = 0;
-        randompick = Random.Range(0, 4);
+        randompick = Random.Range(0, Congrats.Length * Failed.Length);
         allowedMusic = true;
         isReset = false;
 
@@ -141,7 +141,7 @@ public class ResultsUI : MonoBehaviour
         //On reaching desired score
         if (CurrentResultScore > 75)
         {
-            ChosenText = Congrats[randompick];
+            ChosenText = Congrats[randompick % Congrats.Length];
             MotivatingTxt = GameObject.Find("MotivatingTxt");
             MotivatingTxt.GetComponent<Text>().text = ChosenText;
 
@@ -153,9 +153,9 @@ public class ResultsUI : MonoBehaviour
         }
 
         //On failure to reach score on time
-        if (CurrentResultScore > DisplayResultScore && CurrentResultScore < 75)
+        if (CurrentResultScore >= DisplayResultScore && CurrentResultScore < 75)
         {
-            ChosenText = Failed[randompick];
+            ChosenText = Failed[randompick % Failed.Length];
             MotivatingTxt = GameObject.Find("MotivatingTxt");
             MotivatingTxt.GetComponent<Text>().text = ChosenText;
 

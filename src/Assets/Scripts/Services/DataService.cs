@@ -143,6 +143,7 @@ public class DataService : MonoBehaviour, IDataService {
 					}
 					if(data==null) {
 						Debug.LogErrorFormat("invalid data from {0}, data:\n{1}", www.url, result);
+						onFail("invalid data");
 					} else {
 						onResult(data);
 					}
