@@ -11,7 +11,7 @@ public partial class AppUI : MonoBehaviour {
 
     public MenuSidebar MenuSidebar;
   
-    public Color select = new Color(196, 142, 0, 255);
+    public Color select = new Color(196f / 255, 142f / 255, 0, 1);
 
     public FirstPersonController fpsscript;
 
