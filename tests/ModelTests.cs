@@ -11,10 +11,10 @@ public class JsonTests
 	[Fact]
 	public void DeserializeReadsObjectsArraysNumbersAndEscapes()
 	{
-		var json = (Dictionary<string, object>)JSON.Deserialize("{\"a\": 12, \"b\": [1, -2, 3.5], \"c\": \"x\\\"y\\n\\u0041\", \"d\": null, \"e\": true}");
+		var json = (Dictionary<string, object>)JSON.Deserialize("{\"a\": 12, \"b\": [1, -2, 3.5, 1e5, -2.5E-3], \"c\": \"x\\\"y\\n\\u0041\\ud83d\\ude00\", \"d\": null, \"e\": true}");
 		Assert.Equal(12UL, json["a"]);
-		Assert.Equal(new object[] { 1UL, -2L, 3.5f }, (object[])json["b"]);
-		Assert.Equal("x\"y\nA", json["c"]);
+		Assert.Equal(new object[] { 1UL, -2L, 3.5f, 1e5f, -2.5e-3f }, (object[])json["b"]);
+		Assert.Equal("x\"y\nA\U0001F600", json["c"]);
 		Assert.Null(json["d"]);
 		Assert.Equal(true, json["e"]);
 		var number = System.Threading.Tasks.Task.Run(() => JSON.Deserialize("42"));
@@ -32,7 +32,24 @@ public class JsonTests
 		Assert.Equal(new[] { TrainingVariant.EgoCentric, TrainingVariant.NoLandMark }, challenge.trainingVariants);
 		Assert.Equal(new[] { "LL", "RR" }, challenge.maps[0].sceneNames);
 		Assert.Equal(4f, challenge.maps[0].minimapCameraSize);
+
+		// what doesn't fit is left out and told in the log, and the rest is mapped
+		var logs = new List<string>();
+		Application.logMessageReceived += (message, stack, type) => logs.Add(message);
+		challenge = JSON.Map<Challenge>(JSON.Deserialize("{\"name\": \"Map use\", \"type\": \"Unknown\", \"maps\": {\"sceneNames\": []}}"));
+		Assert.Equal(("Map use", ChallengeType.EgoOrientation, (MapSet[])null), (challenge.name, challenge.type, challenge.maps));
+		Assert.Contains("ChallengeType: Unknown is not a valid value of enum", logs);
+		Assert.Contains("MapSet[]: Received unexpected Dictionary", logs);
+		Assert.Equal(2, JSON.Map<Square>(JSON.Deserialize("{\"Area\": 4, \"Side\": 2}")).Side);
+		Assert.Equal(0, JSON.Map<Square>(JSON.Deserialize("{\"Side\": null}")).Side);
+		Assert.Contains("JsonTests+Square: Area cannot be set", logs);
+		// verbose: the path of each value mapped
+		Assert.Null(JSON.Map<Challenge>(null, true));
+		JSON.Map<Challenge>(JSON.Deserialize("{\"name\": \"Map use\"}"), true);
+		Assert.Equal(new[] { "/Challenge", "/Challenge:Map use", "/Challenge:Map use/String:Map use" }, logs.Where(l => l.StartsWith("/")));
 	}
+
+	class Square { public int Side { get; set; } public int Area { get { return Side * Side; } } }
 
 	[Fact]
 	public void SerializeMapsBackToTheSameValues()
@@ -40,6 +57,7 @@ public class JsonTests
 		var round = new ChallengeRound { mapSetIndex = 2, param = 5, mapMode = MapMode.SplitscreenHidePlayer };
 		var text = JSON.Serialize(round);
 		Assert.Contains("\"$type\" : \"ChallengeRound\"", text);
+		Assert.Equal("{\n\t\"$type\" : \"System.Object\"}", JSON.Serialize(new object()));
 		var back = JSON.Map<ChallengeRound>(JSON.Deserialize(text));
 		Assert.Equal((2, 5, MapMode.SplitscreenHidePlayer), (back.mapSetIndex, back.param, back.mapMode));
 
@@ -72,6 +90,9 @@ public class JsonTests
 		Assert.Contains("expected key in object", Assert.ThrowsAny<Exception>(() => JSON.Deserialize("{\"a\" 1}")).Message);
 		Assert.Contains("unexpected end of file in list at index 2", Assert.ThrowsAny<Exception>(() => JSON.Deserialize("[1,2 ")).Message);
 		Assert.Contains("unexpected end of file in object", Assert.ThrowsAny<Exception>(() => JSON.Deserialize("{\"a\":1 ")).Message);
+		Assert.Contains("unexpected end of file in list at index 1", Assert.ThrowsAny<Exception>(() => JSON.Deserialize("[1, x]")).Message);
+		var dot = System.Threading.Tasks.Task.Run(() => JSON.Deserialize("[.]"));
+		Assert.Contains("unexpected end of file in list at index 0", Assert.Throws<AggregateException>(() => dot.Wait(5000)).InnerException.Message);
 	}
 }
 

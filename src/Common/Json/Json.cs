@@ -13,7 +13,9 @@ namespace Common.Json
 		public static T Map<T>(object json, bool verbose = false)
 		{
 			var mapper = new ObjectMapper { verbose = verbose };
-			return (T)mapper.toType(json, typeof(T));
+			var result = (T)mapper.toType(json, typeof(T));
+			foreach(var error in mapper.errors) Debug.LogWarningFormat("{0}: {1}", error.expectedType, error.message);
+			return result;
 		}
 
 		public static object Deserialize(string json)
@@ -91,10 +93,12 @@ namespace Common.Json
 					sb.AppendFormat("\"{0}\" : ", fld.Name);
 					sb.Append(Serialize(fld.GetValue(o), newline, indent, level));
 				}
-				sb.Append(",");
-				sb.Append(newline);
-				j = level;
-				while(j-- > 0) { sb.Append(indent); }
+				if(comma) {
+					sb.Append(",");
+					sb.Append(newline);
+					j = level;
+					while(j-- > 0) { sb.Append(indent); }
+				}
 				sb.AppendFormat("\"$type\" : \"{0}\"", t.FullName);
 				level--;
 				sb.Append("}");
@@ -256,14 +260,14 @@ namespace Common.Json
 				} else if(found(ref pos, readNumber(pos))) {
 					
 				} else if(json[pos] == '.' || (json[pos] >= '0' && json[pos] <= '9')) {
-					pos = readNumber(pos);
-				} else if(json.Substring(pos, 4).ToLower() == "null") {
+					break;
+				} else if(pos + 4 <= json.Length && json.Substring(pos, 4).ToLower() == "null") {
 					tokens.Add(new JsonToken { type = JsonTokenType.Null });
 					pos += 4;
-				} else if(json.Substring(pos, 4).ToLower() == "true") {
+				} else if(pos + 4 <= json.Length && json.Substring(pos, 4).ToLower() == "true") {
 					tokens.Add(new JsonToken { type = JsonTokenType.Bool, value = true });
 					pos += 4;
-				} else if(json.Substring(pos, 5).ToLower() == "false") {
+				} else if(pos + 5 <= json.Length && json.Substring(pos, 5).ToLower() == "false") {
 					tokens.Add(new JsonToken { type = JsonTokenType.Bool, value = false });
 					pos += 5;
 				} else {
@@ -285,6 +289,7 @@ namespace Common.Json
 			var sb = new StringBuilder();
 			var hasDot = false;
 			var hasSign = false;
+			var hasExponent = false;
 			while(pos <= json.Length) {
 				if(pos < json.Length && json[pos] >= '0' && json[pos] <= '9') {
 					sb.Append(json[pos++]);
@@ -294,6 +299,10 @@ namespace Common.Json
 				} else if(pos < json.Length && !hasSign && json[pos] == '-' && sb.Length == 0) {
 					sb.Append(json[pos++]);
 					hasSign = true;
+				} else if(pos < json.Length && !hasExponent && sb.Length > 0 && (json[pos] == 'e' || json[pos] == 'E')) {
+					sb.Append(json[pos++]);
+					if(pos < json.Length && (json[pos] == '+' || json[pos] == '-')) sb.Append(json[pos++]);
+					hasDot = hasExponent = true;
 				} else {
 					if(sb.Length > 0) {
 						if(!hasDot) {
@@ -349,7 +358,7 @@ namespace Common.Json
 						break;
 						case 'u':
 						var n = Convert.ToInt32(json.Substring(pos + 1, 4), 16);
-						sb.Append(Char.ConvertFromUtf32(n));
+						sb.Append((char)n);
 						pos += 5;
 						break;
 						default:
@@ -505,7 +514,7 @@ namespace Common.Json
 		public override string ToString ()
 		{
 			var dict = o as Dictionary<string, object>;
-			if(o is string || o is Enum || o.GetType().IsPrimitive)
+			if(o is string || o is Enum || (o != null && o.GetType().IsPrimitive))
 			{
 				return String.Format("{0}:{1}", type.Name, o);
 			}
@@ -538,6 +547,7 @@ namespace Common.Json
 					sb.Append("/");
 					sb.Append(mappingCallstack[j].ToString());
 				}
+				Debug.Log(sb.ToString());
 			}
 			res = o;
 			var dict = o as Dictionary<string, object>;
@@ -560,6 +570,8 @@ namespace Common.Json
 				if(type.IsArray || type == typeof(string) || !type.IsClass)
 				{
 					errors.Add(new ObjectMapperError(o, type, "Received unexpected Dictionary"));
+					if(verbose) callStack.Pop();
+					return res;
 				}
 				else if(dict.ContainsKey("$type"))
 				{
@@ -620,8 +632,15 @@ namespace Common.Json
 					if(dict.ContainsKey(prop.Name))
 					{
 						var exprValue = dict[prop.Name];
-						var mappedObject = toType(exprValue, prop.PropertyType);
-						prop.SetValue(instance, mappedObject, null);
+						if(!prop.CanWrite || (exprValue == null && prop.PropertyType.IsValueType))
+						{
+							errors.Add(new ObjectMapperError(o, type, "{0} cannot be set", prop.Name));
+						}
+						else
+						{
+							var mappedObject = toType(exprValue, prop.PropertyType);
+							prop.SetValue(instance, mappedObject, null);
+						}
 					}
 				}
 				res = instance;
