@@ -19,13 +19,6 @@ public class ComponentTests
 		return go;
 	}
 
-	static List<string> Logs()
-	{
-		var logs = new List<string>();
-		Application.logMessageReceived += (message, stack, type) => logs.Add(message);
-		return logs;
-	}
-
 	[Fact]
 	public void TypedParticipantNameCreatesTheParticipantFileThatWriteLineAppendsTo()
 	{
@@ -231,7 +224,7 @@ public class ComponentTests
 	[Fact]
 	public void SceneBehavioursRotateOrientDestroyAndReport()
 	{
-		var logs = Logs();
+		var logs = TestScene.Logs();
 		Rotator rotator = null;
 		GameObject oriented = null, collider = null;
 		TestScene.Load(() =>
@@ -259,7 +252,7 @@ public class ComponentTests
 	[Fact]
 	public void UIAdapterFindsInstantiatesClicksTriggersAndDims()
 	{
-		var logs = Logs();
+		var logs = TestScene.Logs();
 		TestScene.Load(() => { });
 		var canvas = New("Canvas", null, typeof(Canvas));
 		var page = New("Page", canvas.transform);

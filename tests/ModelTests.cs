@@ -34,8 +34,7 @@ public class JsonTests
 		Assert.Equal(4f, challenge.maps[0].minimapCameraSize);
 
 		// what doesn't fit is left out and told in the log, and the rest is mapped
-		var logs = new List<string>();
-		Application.logMessageReceived += (message, stack, type) => logs.Add(message);
+		var logs = TestScene.Logs();
 		challenge = JSON.Map<Challenge>(JSON.Deserialize("{\"name\": \"Map use\", \"type\": \"Unknown\", \"maps\": {\"sceneNames\": []}}"));
 		Assert.Equal(("Map use", ChallengeType.EgoOrientation, (MapSet[])null), (challenge.name, challenge.type, challenge.maps));
 		Assert.Contains("ChallengeType: Unknown is not a valid value of enum", logs);

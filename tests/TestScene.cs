@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Host;
@@ -39,6 +40,14 @@ static class TestScene
 	public static void StartTraining(GameHost game, string training, int level)
 	{
 		Run(game, "click Training", "click " + training, "click " + level, "click Start", "wait 0.2");
+	}
+
+	// the messages logged from now on
+	public static List<string> Logs()
+	{
+		var logs = new List<string>();
+		Application.logMessageReceived += (message, stack, type) => logs.Add(message);
+		return logs;
 	}
 
 	// a page or element under the main Canvas that is shown, and its text

@@ -126,7 +126,7 @@ public class TrainingTests
 		// a block without coins ends in the texts for a failure and the loss tune
 		Run(game, "wait 4", "wait 27", "touch Finish", "wait 4", "wait 27", "touch Finish", "wait 5");
 		var texts = Enumerable.Range(0, 40).Select(i => { ResultsUI.isReset = true; Run(game, "wait 0.05"); return Text("ResultMenu/ResultPanel/MotivatingTxt"); }).Distinct().ToList();
-		Assert.True(texts.Count() > 4 && texts.All(FailureTexts.Contains));
+		Assert.True(texts.Count > 4 && texts.All(FailureTexts.Contains));
 		Assert.Contains(Object.FindObjectOfType<AudioSystem>().GetComponent<AudioSource>().played, c => c.name == "GameLoss");
 	}
 
