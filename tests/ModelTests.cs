@@ -35,10 +35,11 @@ public class JsonTests
 
 		// what doesn't fit is left out and told in the log, and the rest is mapped
 		var logs = TestScene.Logs();
-		challenge = JSON.Map<Challenge>(JSON.Deserialize("{\"name\": \"Map use\", \"type\": \"Unknown\", \"maps\": {\"sceneNames\": []}}"));
+		challenge = JSON.Map<Challenge>(JSON.Deserialize("{\"name\": \"Map use\", \"type\": \"Unknown\", \"maps\": {\"sceneNames\": []}, \"fogNear\": {}}"));
 		Assert.Equal(("Map use", ChallengeType.EgoOrientation, (MapSet[])null), (challenge.name, challenge.type, challenge.maps));
 		Assert.Contains("ChallengeType: Unknown is not a valid value of enum", logs);
 		Assert.Contains("MapSet[]: Received unexpected Dictionary", logs);
+		Assert.Contains("System.Single: Received unexpected Dictionary", logs);
 		Assert.Equal(2, JSON.Map<Square>(JSON.Deserialize("{\"Area\": 4, \"Side\": 2}")).Side);
 		Assert.Equal(0, JSON.Map<Square>(JSON.Deserialize("{\"Side\": null}")).Side);
 		Assert.Contains("JsonTests+Square: Area cannot be set", logs);
@@ -62,6 +63,11 @@ public class JsonTests
 
 		var map = InDutch(() => JSON.Map<MapSet>(JSON.Deserialize(JSON.Serialize(new MapSet { sceneNames = new[] { "a\"b\\c\nd" }, minimapCameraSize = 4.5f }))));
 		Assert.Equal(("a\"b\\c\nd", 4.5f), (map.sceneNames.Single(), map.minimapCameraSize));
+
+		var logs = TestScene.Logs();
+		var fog = JSON.Map<Challenge>(JSON.Deserialize(JSON.Serialize(new Challenge { fogColor = new Color(0.25f, 0.5f, 0.75f, 1) }))).fogColor;
+		Assert.Equal((0.25f, 0.5f, 0.75f, 1f), (fog.r, fog.g, fog.b, fog.a));
+		Assert.Empty(logs);
 	}
 
 	// a culture that writes a decimal comma

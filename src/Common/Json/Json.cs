@@ -567,7 +567,7 @@ namespace Common.Json
 			}
 			else if(dict != null)
 			{
-				if(type.IsArray || type == typeof(string) || !type.IsClass)
+				if(type.IsArray || type == typeof(string) || !type.IsClass && (type.IsPrimitive || !type.IsValueType))
 				{
 					errors.Add(new ObjectMapperError(o, type, "Received unexpected Dictionary"));
 					if(verbose) callStack.Pop();
